@@ -15,6 +15,13 @@ public abstract class EngineTest
 		Engine.LogWriter = null;
 	}
 
+	/// <summary>Builds objects as a scene does: their Awake runs once all of them are made.</summary>
+	protected static void Scene(System.Action build)
+	{
+		Engine.RegisterScene("TestScene", build);
+		Engine.LoadFirstScene("TestScene");
+	}
+
 	protected static bool Logged(string part)
 	{
 		return Engine.Logs.Any(line => line.Contains(part));
