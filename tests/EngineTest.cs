@@ -22,6 +22,19 @@ public abstract class EngineTest
 		Engine.LoadFirstScene("TestScene");
 	}
 
+	/// <summary>Starts the player's scene of that name as the first scene.</summary>
+	protected static void Start(string scene)
+	{
+		Scenes.Register();
+		Engine.LoadFirstScene(scene);
+	}
+
+	/// <summary>Runs the player's commands and returns what they print.</summary>
+	protected static string Play(params string[] commands)
+	{
+		return string.Concat(commands.Select(Player.Execute));
+	}
+
 	protected static bool Logged(string part)
 	{
 		return Engine.Logs.Any(line => line.Contains(part));
