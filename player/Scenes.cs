@@ -19,7 +19,7 @@ public static class Scenes
 
 		Engine.RegisterResource("SharedEffects", () => new GameObject("SharedEffects").AddComponent<ParticleSystem>().gameObject);
 		Engine.RegisterResource("SharedSounds", () => new GameObject("SharedSounds").AddComponent<AudioSource>().gameObject);
-		Engine.RegisterResource("SettingsOverlay", () => GuiButton("SettingsOverlay", null, 0.5f, 0.5f).gameObject);
+		Engine.RegisterResource("SettingsOverlay", () => { GUIText settings = GuiText("SettingsOverlay", null); settings.text = "Settings"; return settings.gameObject; });
 		Engine.RegisterResource("TagText", BuildTagText);
 		Engine.RegisterResource("ExitConfirmationOverlay", BuildExitConfirmationOverlay);
 		Engine.RegisterResource("IntroDialog", () => BuildDialogPrefab("IntroDialog", "MapScene", "Welcome, space cadet!", "Aliens are coming. Tap them!"));
