@@ -169,7 +169,7 @@ public static class Sticker
 		using(var reader = new System.IO.StringReader(saveString))
 		{
 			XDocument xdoc = XDocument.Load(reader);
-			IEnumerable<XElement> stickers = from el in xdoc.Descendants() select el;
+			IEnumerable<XElement> stickers = from el in xdoc.Descendants("sticker") select el;
 			if(stickers == null) 
 			{
 				Debug.Log("Sticker file contains no stickers");

@@ -30,7 +30,7 @@ public class XmlFileManager : MonoBehaviour
 	
 	public static int GetNodeCount(XDocument xmldoc, string prefix, string nodeName)
 	{
-		IEnumerable<XElement> decendants = xmldoc.Descendants();
+		IEnumerable<XElement> decendants = xmldoc.Descendants(prefix + nodeName);
 		return decendants.Count();
 	}
 	
