@@ -91,7 +91,7 @@ public class Activate : MonoBehaviour
 				targetObject.renderer.material.color = color;
 			}
 		}
-		else if (renderer)
+		else if (targetObject.renderer)
 		{
 			Color color = targetObject.renderer.material.color;
 			if (softFade)

@@ -41,7 +41,7 @@ public class GuiLinearIndicator : MonoBehaviour {
         // (posX, posY) while only the group edge moves. For RightToLeft with p=0.25 and w=100, the
         // group starts 75 pixels in and is 25 wide.
         if (direction == IndicatorDirection.LeftToRight)
-            GUI.BeginGroup(new Rect(posX - ((1.0f - percentageToDraw) * texWidth), posY, percentageToDraw * texWidth, texHeight));
+            GUI.BeginGroup(new Rect(posX, posY, percentageToDraw * texWidth, texHeight));
         else if (direction == IndicatorDirection.RightToLeft)
             GUI.BeginGroup(new Rect(posX + ((1.0f - percentageToDraw) * texWidth), posY, percentageToDraw * texWidth, texHeight));
         else if (direction == IndicatorDirection.TopToBottom)
@@ -52,7 +52,7 @@ public class GuiLinearIndicator : MonoBehaviour {
         GUI.contentColor = new Color(1.0f, 0.0f, 0.0f, 1.0f);
 
         if (direction == IndicatorDirection.LeftToRight)
-            GUI.DrawTexture(new Rect(((1.0f - percentageToDraw) * texWidth), 0, texWidth, texHeight), indicatorTexture);
+            GUI.DrawTexture(new Rect(0, 0, texWidth, texHeight), indicatorTexture);
         else if (direction == IndicatorDirection.RightToLeft)
             GUI.DrawTexture(new Rect(-((1.0f - percentageToDraw) * texWidth), 0, texWidth, texHeight), indicatorTexture);
         else if (direction == IndicatorDirection.TopToBottom)

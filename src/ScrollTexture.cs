@@ -28,7 +28,7 @@ public class ScrollTexture : MonoBehaviour
 			
 			renderer.material.SetTextureOffset("_MainTex", currentOffset);
 			
-			totalUpdateDelta -= updateInterval;
+			totalUpdateDelta = 0;
 		}
 	}
 }

@@ -222,9 +222,12 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
+		int[] triangleArray = new int[0];
+		Vector3[] normalArray = new Vector3[0];
 		public Vector3[] vertices = new Vector3[0];
-		public int[] triangles = new int[0];
-		public Vector3[] normals = new Vector3[0];
+		// As in Unity, these hand out and take copies: changing the array read leaves the mesh as it was.
+		public int[] triangles { get { return (int[])triangleArray.Clone(); } set { triangleArray = (int[])value.Clone(); } }
+		public Vector3[] normals { get { return (Vector3[])normalArray.Clone(); } set { normalArray = (Vector3[])value.Clone(); } }
 		public Vector2[] uv = new Vector2[0];
 		public Vector2[] uv2 = new Vector2[0];
 		public Bounds bounds { get; private set; }

@@ -152,10 +152,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>Draws nothing: each label, button and texture of a frame is kept in
-	/// Engine.Labels, at its screen rect, for the host to read.</summary>
+	/// Engine.Labels, at its screen rect (clipped by the open group, then through GUI.matrix's
+	/// scale and position), for the host to read.</summary>
 	public static class GUI
 	{
 		static readonly Stack<Vector2> groups = new Stack<Vector2>();
+		static readonly Stack<Rect> clips = new Stack<Rect>();
 		static Vector2 offset;
 		public static Color color = Color.white;
 		public static Color contentColor = Color.white;
@@ -165,6 +167,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			groups.Clear();
+			clips.Clear();
 			offset = new Vector2(0, 0);
 			color = contentColor = Color.white;
 			matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
@@ -173,6 +176,9 @@ namespace UnityEngine
 		static Rect Record(Rect position, string text, Texture texture)
 		{
 			Rect screenRect = new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height);
+			if (clips.Count > 0) { screenRect = Clip(screenRect, clips.Peek()); }
+			screenRect = new Rect(screenRect.x * matrix.scale.x + matrix.position.x, screenRect.y * matrix.scale.y + matrix.position.y,
+				screenRect.width * matrix.scale.x, screenRect.height * matrix.scale.y);
 			Engine.Labels.Add(new GuiItem { rect = screenRect, text = text, texture = texture, color = color });
 			return screenRect;
 		}
@@ -194,12 +200,25 @@ namespace UnityEngine
 			return Engine.MouseDown[0] && screenRect.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
 		}
 
+		static Rect Clip(Rect a, Rect b)
+		{
+			float x = Mathf.Max(a.x, b.x), y = Mathf.Max(a.y, b.y);
+			return new Rect(x, y, Mathf.Max(0, Mathf.Min(a.xMax, b.xMax) - x), Mathf.Max(0, Mathf.Min(a.yMax, b.yMax) - y));
+		}
+
+		// A group moves what is drawn in it to its corner and clips it to its rect.
 		public static void BeginGroup(Rect position)
 		{
 			groups.Push(offset);
 			offset = new Vector2(offset.x + position.x, offset.y + position.y);
+			Rect area = new Rect(offset.x, offset.y, position.width, position.height);
+			clips.Push(clips.Count > 0 ? Clip(area, clips.Peek()) : area);
 		}
 
-		public static void EndGroup() { offset = groups.Pop(); }
+		public static void EndGroup()
+		{
+			offset = groups.Pop();
+			clips.Pop();
+		}
 	}
 }
