@@ -302,11 +302,15 @@ public static class Scenes
 		game.smallExplosionPrefab = Engine.MakePrefab(() =>
 		{
 			GameObject explosion = Art("SmallExplosion", null, Vector3.zero);
-			explosion.AddComponent<Fade>().EndColor = Color.clear;
+			Fade fade = explosion.AddComponent<Fade>();
+			fade.StartColor = Color.white;
+			fade.EndColor = Color.clear;
+			fade.EndTime = 1;
 			explosion.AddComponent<ScaleIn>();
 			return explosion;
 		});
 		game.damageSound = Clip("Damage");
+		game.enableDebugControls = true;
 		manager.AddComponent<ExitConfirmationManager>();
 		manager.AddComponent<GameOverlayManager>();
 		manager.AddComponent<GameBackgroundLoader>();

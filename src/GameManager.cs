@@ -149,9 +149,8 @@ public class GameManager : MonoBehaviour
 
 		releasedAlienCount = 0;
 
-		// With levelsPerZone 5, level 10 shows as "Level 0", because the modulo is taken on a
-		// float.
-		string title = Zone.ExtractName(zoneData) + " - Level " + level % levelsPerZone;
+		// The level's place in its zone, 1 to levelsPerZone: with 5, level 10 shows as "Level 5".
+		string title = Zone.ExtractName(zoneData) + " - Level " + ((level - 1) % levelsPerZone + 1);
 		string description = "Tap to destroy " + aliensToReleaseThisLevel + " aliens!";
 		GameObject highlightCharacter = null;
 		for (int i = 0; i < overlaySettings.Length; i++)
@@ -372,7 +371,7 @@ public class GameManager : MonoBehaviour
 			// Tries random spawns for at most 100 frames, one attempt per frame.
 			while (!hasActivated && runCount < 100)
 			{
-				hasActivated = alienSpawns[Random.Range(0, alienSpawns.Length)].AttemptActivation(alienVelocityMultiplier, targetOffsetRange);
+				hasActivated = alienSpawns[Random.Range(0, alienSpawns.Length)].AttemptActivation(randomizedVelocity, targetOffsetRange);
 				runCount++;
 				yield return null;
 			}
