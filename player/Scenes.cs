@@ -341,7 +341,7 @@ public static class Scenes
 		Box(spawn, new Vector3(40, 30, 10)).enabled = false;
 		AlienSpawn alienSpawn = spawn.AddComponent<AlienSpawn>();
 		alienSpawn.levelToActivate = levelToActivate;
-		alienSpawn.instanceCount = 9;
+		alienSpawn.instanceCount = scoreValue < 0 ? 1 : 9;
 
 		GameObject alien = Child("Alien", spawn.transform);
 		alien.transform.position = position;
