@@ -129,7 +129,7 @@ public class GameTests : EngineTest
 		Begin("Earth1", 3);
 		Play("wait 0.1", "tap GoButton", "wait 0.6");
 		Alien enemy = GameObject.Find("EnemySpawn").transform.GetChild(9).GetComponent<Alien>();
-		Alien friend = GameObject.Find("FriendlySpawn").transform.GetChild(9).GetComponent<Alien>();
+		Alien friend = GameObject.Find("FriendlySpawn").transform.GetChild(1).GetComponent<Alien>();
 		enemy.Activate(new Vector3(0, 0, 100), Vector3.zero, 0.5f);
 		friend.Activate(new Vector3(0, 0, 100), Vector3.zero, 0.5f);
 		Play("wait 0.1");
