@@ -147,6 +147,10 @@ public static class Player
 		{
 			lines.Add("url: " + Engine.LastUrl);
 		}
+		if (Time.timeScale != 1)
+		{
+			lines.Add("timeScale: " + Time.timeScale);
+		}
 		return string.Join("\n", lines) + "\n";
 	}
 }

@@ -268,7 +268,10 @@ public static class Scenes
 			Box(model, new Vector3(1, 2, 1));
 			controller.characters[i] = new DialogController.Character { characterPrefab = model, position = new Vector3(i * 4 - 2, 0, 10) };
 		}
-		controller.dialogArray = new[] { new DialogController.Dialog { characterIndex = 0, text = firstLine }, new DialogController.Dialog { characterIndex = 1, text = secondLine } };
+		TextMesh pointer = Text("Pointer", dialog.transform, new Vector3(2, -2, 10));
+		pointer.text = "^";
+		pointer.gameObject.SetActive(false);
+		controller.dialogArray = new[] { new DialogController.Dialog { characterIndex = 0, text = firstLine }, new DialogController.Dialog { characterIndex = 1, text = secondLine, objectToActivate = pointer.gameObject } };
 		return dialog;
 	}
 
@@ -310,7 +313,9 @@ public static class Scenes
 		manager.AddComponent<ExitConfirmationManager>();
 		manager.AddComponent<GameOverlayManager>();
 		manager.AddComponent<GameBackgroundLoader>();
-		manager.AddComponent<PauseManager>().pauseButtonTexture = new Texture2D(256, 256);
+		Texture2D pauseIcon = new Texture2D(256, 256);
+		pauseIcon.name = "PauseIcon";
+		manager.AddComponent<PauseManager>().pauseButtonTexture = pauseIcon;
 
 		Spawn("EnemySpawn", 1, 100, new Vector3(-10, 0, 150));
 		Spawn("FriendlySpawn", 3, -50, new Vector3(10, 0, 150));

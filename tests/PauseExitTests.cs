@@ -1,0 +1,75 @@
+using UnityEngine;
+using Xunit;
+
+public class PauseExitTests : EngineTest
+{
+	static void StartGame()
+	{
+		PlayerPrefs.SetString("Zone", "Earth1");
+		PlayerPrefs.SetInt("Level", 1);
+		Start("GameScene");
+	}
+
+	[Fact]
+	public void FocusPausesAndTheMiddleButtonRestoresTheSpeedFromBefore()
+	{
+		StartGame();
+		Play("wait 0.5");
+		Time.timeScale = 0.5f;
+		Assert.Contains("label: tap to continue\ntimeScale: 0\n", Play("focus", "wait 0.25", "show"));
+		Assert.Equal(new Rect(272, 172, 256, 256), Assert.Single(Engine.Labels).rect);
+		Assert.Contains("label: [PauseIcon]\n", Play("wait 0.5", "show"));
+		Play("tap 400 300");
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Empty(Engine.Labels);
+	}
+
+	[Fact]
+	public void PauseButtonPausesAndLeavingThePausedSceneRestoresTheSpeed()
+	{
+		StartGame();
+		Play("wait 0.1");
+		Assert.Null(GameObject.Find("PauseButton"));
+		PauseManager.isPauseButtonEnabled = true;
+		Play("wait 0.1", "tap PauseButton");
+		Assert.True(PauseManager.IsPaused);
+		Assert.Equal(0, Time.timeScale);
+		Application.LoadLevel("MapScene");
+		Play("wait 0.1");
+		Assert.Equal("MapScene", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void EscapeAsksToExitAndExitGoesToTheMapThenTheTitleThenQuits()
+	{
+		StartGame();
+		Play("wait 0.5", "key Escape");
+		Assert.Equal(0, Time.timeScale);
+		Assert.NotNull(GameObject.Find("ExitConfirmationOverlay(Clone)"));
+		Play("tap ContinueButton");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Null(GameObject.Find("ExitConfirmationOverlay(Clone)"));
+
+		Play("key Escape", "key Escape", "wait 1.1");
+		Assert.Equal("MapScene", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
+		Play("key Escape", "key Escape", "wait 1.1");
+		Assert.Equal("TitleScene", Application.loadedLevelName);
+		Play("key Escape");
+		Assert.True(Engine.QuitRequested);
+		Assert.False(Logged("has no receiver"));
+	}
+
+	[Fact]
+	public void ExitLevelButtonShowsOnIPhoneAndASecondTapKeepsTheSpeedForExit()
+	{
+		Engine.Platform = RuntimePlatform.IPhonePlayer;
+		StartGame();
+		Play("wait 0.5", "tap ExitLevelButton", "tap ExitLevelButton");
+		Assert.Equal(0, Time.timeScale);
+		Play("tap ExitButton", "wait 1.1");
+		Assert.Equal("MapScene", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
+	}
+}
