@@ -3,7 +3,6 @@ using UnityEngine;
 public class ExitConfirmationManager : MonoBehaviour {
 
     private Button exitLevelButton;
-    private GameObject overlay;
 
     /// <summary>
     /// The overlay prefab must be at Resources/ExitConfirmationOverlay. The overlay registers and
@@ -12,7 +11,7 @@ public class ExitConfirmationManager : MonoBehaviour {
     void Start() {
         GameObject overlayPrefab = Resources.Load("ExitConfirmationOverlay") as GameObject;
         if (overlayPrefab) {
-            overlay = Instantiate(overlayPrefab) as GameObject;
+            GameObject overlay = Instantiate(overlayPrefab) as GameObject;
         }
         else {
             Debug.LogError("ExitConfirmationOVerlay - NOT FOUND IN RESOURCES!");
@@ -25,10 +24,6 @@ public class ExitConfirmationManager : MonoBehaviour {
     }
 
     void Update() {
-        // The open overlay answers Escape itself; a second Show would save the stopped speed.
-        if (overlay && overlay.activeSelf) {
-            return;
-        }
         if (Input.GetKeyDown(KeyCode.Escape) ||
             (exitLevelButton && exitLevelButton.IsTapped())) {
             // SendMessage requires a receiver by default, so a component on this object must
