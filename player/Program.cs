@@ -69,6 +69,10 @@ public static class Player
 					return string.Empty;
 				case "show":
 					return Show();
+				case "where":
+					string whereName = line.Trim().Substring(5).Trim();
+					GameObject found = GameObject.Find(whereName);
+					return found ? whereName + ": " + found.transform.position + "\n" : "no active object named " + whereName + "\n";
 				case "prefs":
 					return Engine.PrefsToText().Replace("\t", " ");
 			}

@@ -232,7 +232,11 @@ public static class Scenes
 		GameObject button = Child(name, parent);
 		button.transform.position = position;
 		Box(button, new Vector3(4, 1, 4));
-		button.AddComponent<Oscillate>().oscillationAmount = new Vector3(0, 10, 0);
+		// Off until the button is selected (LevelButton.Select turns it on).
+		Oscillate oscillate = button.AddComponent<Oscillate>();
+		oscillate.oscillationAmount = new Vector3(0, 10, 0);
+		oscillate.oscillationRate = new Vector3(0, 3, 0);
+		oscillate.enabled = false;
 		Text("ScoreText", button.transform, position);
 		Text("Text", button.transform, position).gameObject.AddComponent<Renderer>();
 		GameObject award = Art("AwardQuad", button.transform, position);

@@ -245,7 +245,13 @@ namespace UnityEngine
 			if (best % 3 == 0) { direction.x = sign; } else if (best % 3 == 1) { direction.y = sign; } else { direction.z = sign; }
 			body.transform.position += direction * push[best];
 			float into = Vector3.Dot(body.velocity, direction);
-			if (into < 0) { body.velocity -= direction * into; }
+			if (into < 0)
+			{
+				body.velocity -= direction * into;
+				// Friction of the default material (0.6): the sliding speed loses up to 0.6 of the speed stopped.
+				Vector3 slide = body.velocity - direction * Vector3.Dot(body.velocity, direction);
+				body.velocity -= slide.normalized * Math.Min(slide.magnitude, -0.6f * into);
+			}
 		}
 	}
 
