@@ -29,6 +29,14 @@ public abstract class EngineTest
 		Engine.LoadFirstScene(scene);
 	}
 
+	/// <summary>Starts a game scene on the zone and level that the map saves for it.</summary>
+	protected static void StartLevel(string scene, string zone, int level)
+	{
+		PlayerPrefs.SetString("Zone", zone);
+		PlayerPrefs.SetInt("Level", level);
+		Start(scene);
+	}
+
 	/// <summary>Runs the player's commands and returns what they print.</summary>
 	protected static string Play(params string[] commands)
 	{

@@ -7,9 +7,7 @@ public class GameTests : EngineTest
 {
 	static GameManager Begin(string zone, int level)
 	{
-		PlayerPrefs.SetString("Zone", zone);
-		PlayerPrefs.SetInt("Level", level);
-		Start("GameScene");
+		StartLevel("GameScene", zone, level);
 		return Object.FindObjectOfType<GameManager>();
 	}
 

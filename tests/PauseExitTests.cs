@@ -3,17 +3,10 @@ using Xunit;
 
 public class PauseExitTests : EngineTest
 {
-	static void StartGame()
-	{
-		PlayerPrefs.SetString("Zone", "Earth1");
-		PlayerPrefs.SetInt("Level", 1);
-		Start("GameScene");
-	}
-
 	[Fact]
 	public void FocusPausesAndTheMiddleButtonRestoresTheSpeedFromBefore()
 	{
-		StartGame();
+		StartLevel("GameScene", "Earth1", 1);
 		Play("wait 0.5");
 		Time.timeScale = 0.5f;
 		Assert.Contains("label: tap to continue\ntimeScale: 0\n", Play("focus", "wait 0.25", "show"));
@@ -27,7 +20,7 @@ public class PauseExitTests : EngineTest
 	[Fact]
 	public void PauseButtonPausesAndLeavingThePausedSceneRestoresTheSpeed()
 	{
-		StartGame();
+		StartLevel("GameScene", "Earth1", 1);
 		Play("wait 0.1");
 		Assert.Null(GameObject.Find("PauseButton"));
 		PauseManager.isPauseButtonEnabled = true;
@@ -43,7 +36,7 @@ public class PauseExitTests : EngineTest
 	[Fact]
 	public void EscapeAsksToExitAndExitGoesToTheMapThenTheTitleThenQuits()
 	{
-		StartGame();
+		StartLevel("GameScene", "Earth1", 1);
 		Play("wait 0.5", "key Escape");
 		Assert.Equal(0, Time.timeScale);
 		Assert.NotNull(GameObject.Find("ExitConfirmationOverlay(Clone)"));
@@ -65,7 +58,7 @@ public class PauseExitTests : EngineTest
 	public void ExitLevelButtonShowsOnIPhoneAndASecondTapKeepsTheSpeedForExit()
 	{
 		Engine.Platform = RuntimePlatform.IPhonePlayer;
-		StartGame();
+		StartLevel("GameScene", "Earth1", 1);
 		Play("wait 0.5", "tap ExitLevelButton", "tap ExitLevelButton");
 		Assert.Equal(0, Time.timeScale);
 		Play("tap ExitButton", "wait 1.1");

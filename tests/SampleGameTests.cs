@@ -5,9 +5,7 @@ public class SampleGameTests : EngineTest
 {
 	static void StartAfterIntro()
 	{
-		PlayerPrefs.SetString("Zone", "Earth1");
-		PlayerPrefs.SetInt("Level", 1);
-		Start("SampleGameScene");
+		StartLevel("SampleGameScene", "Earth1", 1);
 		Play("wait 0.1");
 		Assert.Null(GameObject.Find("WinButton"));
 		Play("tap GoButton", "wait 0.6");
