@@ -123,7 +123,7 @@ public class LookComponentTests : ComponentTest
 	[Fact]
 	public void SpaceshipABFlashesItsDamageOverlayAndShakesTheCamera()
 	{
-		GameObject camera = MainCamera();
+		GameObject camera = ShakingCamera();
 		GameObject overlay = Make("Damage");
 		overlay.AddComponent<Renderer>();
 		overlay.SetActive(false);

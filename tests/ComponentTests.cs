@@ -16,11 +16,9 @@ public abstract class ComponentTest : EngineTest
 		return go;
 	}
 
-	protected static GameObject MainCamera()
+	protected static GameObject ShakingCamera()
 	{
-		GameObject camera = Make("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		GameObject camera = MainCamera();
 		camera.AddComponent<ShakeCamera>();
 		camera.transform.position = new Vector3(0, 5, 0);
 		return camera;
@@ -175,7 +173,7 @@ public class MotionComponentTests : ComponentTest
 	[Fact]
 	public void ShakeCameraShakesOnceAndSettles()
 	{
-		GameObject camera = MainCamera();
+		GameObject camera = ShakingCamera();
 		Engine.Frame();
 		camera.GetComponent<ShakeCamera>().DoCameraShake();
 		camera.GetComponent<ShakeCamera>().DoCameraShake();

@@ -15,6 +15,15 @@ public abstract class EngineTest
 		Engine.LogWriter = null;
 	}
 
+	/// <summary>The camera that Camera.main finds: tagged MainCamera.</summary>
+	protected static GameObject MainCamera()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		return camera;
+	}
+
 	/// <summary>Builds objects as a scene does: their Awake runs once all of them are made.</summary>
 	protected static void Scene(System.Action build)
 	{

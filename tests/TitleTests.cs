@@ -7,14 +7,6 @@ using Xunit;
 /// </summary>
 public class TitleTests : EngineTest
 {
-	static GameObject Camera()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		return camera;
-	}
-
 	[Fact]
 	public void SplashFadesOutAndLoadsTheNextSceneAfterFiveSeconds()
 	{
@@ -62,14 +54,14 @@ public class TitleTests : EngineTest
 	public void TransitionsKeepOneManagerIgnoreASecondLoadAndFadeInOutsideLoadScenes()
 	{
 		GameObject overlayPrefab = Engine.MakePrefab(() => new GameObject("LoadingOverlay"));
-		Engine.RegisterScene("First", () => Camera());
+		Engine.RegisterScene("First", () => MainCamera());
 		Engine.RegisterScene("Second", () =>
 		{
-			Camera();
+			MainCamera();
 			SceneTransitionManager copy = new GameObject("Copy").AddComponent<SceneTransitionManager>();
 			copy.fadeInTime = 2;
 		});
-		Engine.RegisterScene("LoadingScene", () => Camera());
+		Engine.RegisterScene("LoadingScene", () => MainCamera());
 		Engine.LoadFirstScene("First");
 		SceneTransitionManager.StartFadeToNextScreen("Second");
 		GameObject manager = GameObject.Find("New Game Object");
