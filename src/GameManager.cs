@@ -202,9 +202,8 @@ public class GameManager : MonoBehaviour
 		spaceship.FlashDamage();
 		AudioSource.PlayClipAtPoint(damageSound, spaceship.transform.position);
 
-		// Every hit at zero or below health starts another lose coroutine; nothing here stops
-		// repeats.
-		if (health <= 0)
+		// Only one lose sequence runs, however many hits come at zero or below health.
+		if (health <= 0 && !isSequenceRunning)
 		{
 			StartCoroutine(DoGameLose());
 		}

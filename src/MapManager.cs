@@ -97,8 +97,9 @@ public class MapManager : MonoBehaviour
 			if (recordData[0] == completedZone && recordData[1] == completedLevel)
 			{
 				Debug.Log("RecordCompletedLevel: replacing data for existing level : " + completedZone + ":" + completedLevel);
-				recordStringArray[i] = newLevelRecord;
-				PlayerPrefs.SetString(LevelRecordsKey, string.Join(string.Empty, recordStringArray));
+				recordStringArray[i] = newLevelRecord.TrimEnd('\n');
+				PlayerPrefs.SetString(LevelRecordsKey, string.Join("\n", recordStringArray));
+				return;
 			}
 		}
 
@@ -250,10 +251,9 @@ public class MapManager : MonoBehaviour
 			
 			if (Input.GetKeyDown(KeyCode.Z))
 			{
-				// RevealNewZone takes a position in the name-sorted ZoneArray. Here the digits of
-				// the zone name plus one are used as that position.
+				// RevealNewZone takes a position in the name-sorted ZoneArray. Zone n sits at
+				// position n - 1, so the digits of the zone name give the next zone's position.
 				int zoneNum = Zone.ExtractNumberInt(LevelButton.selectedLevelButton.GetComponent<LevelButton>().parentZone.name);
-				zoneNum++;
 				RevealNewZone(zoneNum, true);
 			}
 		}

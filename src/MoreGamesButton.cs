@@ -42,6 +42,8 @@ public class MoreGamesButton : MonoBehaviour
 
 	private void Update()
 	{
+		if (moreGamesButton)
+			isHeld = moreGamesButton.IsHeld();
 		if (moreGamesButton && moreGamesButton.IsTapped())
 		{
 			if (isBN)

@@ -130,7 +130,7 @@ public class SceneLoader : MonoBehaviour
 			if(scenePrefab.prefab){
 				scenePrefab.instance = Instantiate(scenePrefab.prefab) as GameObject;
 			}else{
-				Debug.LogError ("SceneLoader: Unable to load '" + scenePrefab.resourcePath + scenePrefab.resourcePath + scenePrefab.resourceName + "'");
+				Debug.LogError ("SceneLoader: Unable to load '" + scenePrefab.resourcePath + scenePrefab.resourceName + "'");
 				return;
 			}
 			

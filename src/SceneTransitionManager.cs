@@ -123,6 +123,8 @@ public class SceneTransitionManager : MonoBehaviour
 		if(!instance.isSceneLoading)
 		{
 			instance.isSceneLoading = true;
+			// A fade-in still pending from the last load would replace this fade-out.
+			instance.needsFadeIn = false;
 			CameraFade.StartAlphaFade(instance.fadeOutColor, false, instance.fadeOutTime, 0, 
 				delegate() {
 					// Runs on the persisting instance once the fade-out completes.

@@ -59,7 +59,9 @@ public class StickyParticles : MonoBehaviour
 			yield return new WaitForFixedUpdate();	
 		}
 
-		particleSystem.Stop();
+		// EnableEmissionAtRate ends the loop to keep the particles playing.
+		if(!stopReducingEmission)
+			particleSystem.Stop();
 		isReducing = false;
 	}
 	

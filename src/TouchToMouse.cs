@@ -14,7 +14,7 @@ public class TouchToMouse : MonoBehaviour
                 {
 					// Only a touch's first frame sends OnMouseDown, so a held finger clicks once.
 					if (touch.phase == TouchPhase.Began) {
-						hit.transform.gameObject.SendMessage ("OnMouseDown");
+						hit.transform.gameObject.SendMessage ("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 					}
                 }
             }

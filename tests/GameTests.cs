@@ -242,13 +242,16 @@ public class GameTests : EngineTest
 	[Fact]
 	public void G7_LoseTakesALifeShowsTheLoseOverlayAndGoesToTheMap()
 	{
-		Begin("Earth1", 1).maxHealth = 10;
+		GameManager game = Begin("Earth1", 1);
+		game.maxHealth = 10;
 		Play("wait 0.1", "tap GoButton");
 		for (int i = 0; i < 600 && !GameObject.Find("LevelLoseOverlay"); i++)
 		{
 			Engine.Frame();
 		}
 		Assert.True(GameObject.Find("LevelLoseOverlay"));
+		// A second ship passing in the same frame starts no second sequence.
+		game.ApplyDamage(1);
 		Assert.Equal(3, PlayerPrefs.GetInt("LifeCount"));
 		Assert.Equal(0, PlayerPrefs.GetInt("LevelClear"));
 		Play("wait 6");

@@ -189,6 +189,12 @@ public class LibraryTests : EngineTest
 		Assert.True(system.isPlaying);
 		Assert.Equal(75, system.emissionRate);
 		Assert.Equal(2.5f, system.startSpeed);
+		sticky.ReduceEmissionsOverTime(1);
+		Engine.Run(0.1f);
+		sticky.EnableEmissionAtRate(1);
+		Engine.Run(0.1f);
+		Assert.True(system.isPlaying);
+		Assert.Equal(150, system.emissionRate);
 	}
 
 	[Fact]
@@ -282,6 +288,9 @@ public class LibraryTests : EngineTest
 		Assert.Equal("D", demand.nextLoadObjectName);
 		Assert.True(demand.LoadNextObject());
 		Assert.False(demand.LoadNextObject());
+		demand.prefabList = new[] { new ScenePrefab { resourcePath = "Props/", resourceName = "Sofa" } };
+		demand.LoadAllObjects();
+		Assert.True(Logged("Error: SceneLoader: Unable to load 'Props/Sofa'"));
 		Transform loaded = holder.transform.Find("D");
 		Assert.False(loaded.gameObject.activeSelf);
 		Assert.Equal(new Vector3(1, 2, 3), loaded.position);

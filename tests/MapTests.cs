@@ -45,10 +45,10 @@ public class MapTests : EngineTest
 	[Fact]
 	public void WonLevelIsRecordedScoredSummedAndOpensTheNextLevel()
 	{
-		Won("Earth1", 2, 150, 3, "Earth1-1-40-1\nMars9-1-10-1\n");
+		Won("Earth1", 2, 150, 3, "Earth1-1-40-1\nEarth1-2-90-1\nMars9-1-10-1\n");
 		Start("MapScene");
 		string shown = Play("wait 0.1", "show");
-		Assert.Equal("Earth1-1-40-1\nMars9-1-10-1\nEarth1-2-150-3\n", PlayerPrefs.GetString("LevelRecords"));
+		Assert.Equal("Earth1-1-40-1\nEarth1-2-150-3\nMars9-1-10-1\n", PlayerPrefs.GetString("LevelRecords"));
 		Assert.Equal(0, PlayerPrefs.GetInt("LevelClear"));
 		Assert.True(Logged("Error: SetCompletedLevel - Zone not found: Mars9"));
 		Transform won = Level("1", "2").transform;
@@ -91,14 +91,16 @@ public class MapTests : EngineTest
 		Won("Moon2", 3, 80, 2, "Earth1-1-1-1\nEarth1-2-1-1\nEarth1-3-1-1\nMoon2-1-1-1\nMoon2-2-1-1\n");
 		PlayerPrefs.SetString("SelectedZone", "Moon2");
 		PlayerPrefs.SetString("SelectedLevel", "3");
-		Start("MapScene");
-		Play("wait 3");
+		Start("TitleScene");
+		Play("tap GoButton", "wait 4");
 		Assert.Equal("DialogScene", Application.loadedLevelName);
 		Assert.Equal("WinDialog", PlayerPrefs.GetString("DialogPath"));
 		Assert.Equal(1, PlayerPrefs.GetInt("HasWon"));
 		Application.LoadLevel("MapScene");
 		Play("wait 3");
 		Assert.Equal("MapScene", Application.loadedLevelName);
+		Play("tap GoButton", "wait 3");
+		Assert.Equal("GameScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -116,8 +118,9 @@ public class MapTests : EngineTest
 		Assert.False(second.GetComponent<Oscillate>().enabled);
 		Assert.Equal("Earth1 1 150 3", PlayerPrefs.GetString("SelectedZone") + " " + PlayerPrefs.GetString("SelectedLevel") + " " + PlayerPrefs.GetInt("LevelScore") + " " + PlayerPrefs.GetInt("LevelAward"));
 		string prefs = Play("prefs");
-		Play("tap ZoneLevels/1/3", "wait 0.1");
+		Play("tap ZoneLevels/1/3", "wait 0.1", "tap 50 50", "wait 0.1");
 		Assert.Equal(prefs, Play("prefs"));
+		Assert.False(Logged("has no receiver"));
 		Assert.Same(first, LevelButton.selectedLevelButton);
 		Application.LoadLevel("MapScene");
 		Play("wait 0.1");
@@ -223,15 +226,10 @@ public class MapTests : EngineTest
 	{
 		PlayerPrefs.SetInt("HasWon", 1);
 		Start("MapScene");
-		GameObject zone = (GameObject)UnityEngine.Object.Instantiate(GameObject.Find("Moon2"), new Vector3(100, 0, 0), Quaternion.identity);
-		zone.name = "Venus3";
-		GameObject levels = (GameObject)UnityEngine.Object.Instantiate(GameObject.Find("ZoneLevels/2"), new Vector3(50, 0, 0), Quaternion.identity);
-		levels.name = "3";
-		levels.transform.parent = GameObject.Find("ZoneLevels").transform;
 		MapManager.instance.debugKeysEnabled = true;
 		Play("wait 0.1", "key Z", "key X", "key L");
-		Assert.NotNull(GameObject.Find("Venus3/ZoneObjects"));
-		Assert.Equal(120, Camera.main.GetComponent<TouchSlide>().max.x);
+		Assert.NotNull(GameObject.Find("Moon2/ZoneObjects"));
+		Assert.Equal(70, Camera.main.GetComponent<TouchSlide>().max.x);
 		Assert.True(Logged("Error: ResetSelectedZone not implemented"));
 		Assert.Equal(3, PlayerPrefs.GetInt("LifeCount"));
 		Play("key A");

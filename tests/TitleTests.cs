@@ -166,10 +166,13 @@ public class TitleTests : EngineTest
 		Play("tap MoreGamesButton");
 		Assert.Contains("barnesandnoble.com", Engine.LastUrl);
 
-		typeof(MoreGamesButton).GetField("isHeld", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(button, true);
+		Engine.Touches.Add(new Touch { position = button.guiTexture.GetScreenRect().center, phase = TouchPhase.Moved });
 		Engine.Frame();
 		Assert.Equal(2, Engine.Labels.Count(l => l.text.StartsWith("Parents Only:")));
 		Assert.Equal(Color.black, Engine.Labels[0].color);
+		Engine.Touches.Clear();
+		Engine.Frame();
+		Assert.Empty(Engine.Labels);
 
 		new GameObject("NoButton").AddComponent<MoreGamesButton>();
 		Engine.Frame();
