@@ -102,7 +102,7 @@ public static class Player
 	}
 
 	/// <summary>Fingers that begin at the start points, move to the end points over the given
-	/// number of frames, and lift on the frame after.</summary>
+	/// number of frames, and lift on the frame after; then one frame with no touch.</summary>
 	static void Touch(Vector2[] from, Vector2[] to, int moveFrames)
 	{
 		Vector2[] last = (Vector2[])from.Clone();
@@ -119,6 +119,7 @@ public static class Player
 			Engine.Frame();
 		}
 		Engine.Touches.Clear();
+		Engine.Frame();
 	}
 
 	static string Show()

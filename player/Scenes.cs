@@ -166,7 +166,6 @@ public static class Scenes
 
 		GuiButton("MoreGamesButton", null, 0.9f, 0.9f).gameObject.AddComponent<MoreGamesButton>();
 		GuiButton("SettingsButton", null, 0.9f, 0.1f).gameObject.AddComponent<SettingsButton>();
-		new GameObject("BackButton").AddComponent<BackButtonSingleton>();
 	}
 
 	static readonly string[] ZoneNames = { "Earth1", "Moon2" };
@@ -182,7 +181,7 @@ public static class Scenes
 		camera.gameObject.AddComponent<TouchToMouse>();
 
 		GameObject manager = new GameObject("MapManager");
-		manager.AddComponent<MapManager>();
+		manager.AddComponent<MapManager>().debugKeysEnabled = true;
 		manager.AddComponent<ExitConfirmationManager>();
 
 		GameObject levels = new GameObject("ZoneLevels");
@@ -350,7 +349,7 @@ public static class Scenes
 		Box(spawn, new Vector3(40, 30, 10)).enabled = false;
 		AlienSpawn alienSpawn = spawn.AddComponent<AlienSpawn>();
 		alienSpawn.levelToActivate = levelToActivate;
-		alienSpawn.instanceCount = scoreValue < 0 ? 1 : 9;
+		alienSpawn.instanceCount = scoreValue < 0 ? 1 : 39;
 
 		GameObject alien = Child("Alien", spawn.transform);
 		alien.transform.position = position;

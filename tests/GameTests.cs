@@ -69,6 +69,14 @@ public class GameTests : EngineTest
 	}
 
 	[Fact]
+	public void FirstEndlessLevelAlwaysFindsAShipToRelease()
+	{
+		Begin("Nebula5", 1);
+		Play("wait 0.1", "tap GoButton", "wait 10");
+		Assert.False(Logged("never found alien spawn"));
+	}
+
+	[Fact]
 	public void AliensFlyAtARandomShareOfTheLevelSpeed()
 	{
 		Begin("Earth1", 1);
@@ -167,14 +175,14 @@ public class GameTests : EngineTest
 		{
 			alien.movementType = Alien.MovementType.IntoCenterBomb;
 		}
-		Play("wait 0.1", "tap GoButton", "wait 0.6");
-		Rigidbody bomb = GameObject.Find("Alien").rigidbody;
+		Play("wait 0.1", "tap GoButton");
 		Material bar = Object.FindObjectOfType<EnergyBar>().renderer.material;
 		float pulseStart = -1;
 		for (int i = 0; i < 500 && bar.GetTextureOffset("_MainTex").y == 0; i++)
 		{
 			Engine.Frame();
-			if (pulseStart < 0 && bomb.velocity == Vector3.zero)
+			Alien bomb = Object.FindObjectOfType<Alien>();
+			if (pulseStart < 0 && bomb && bomb.rigidbody.velocity == Vector3.zero)
 			{
 				pulseStart = Time.time;
 			}

@@ -155,10 +155,12 @@ public class MapTests : EngineTest
 		Play("drag 100 100 800 600");
 		Assert.Equal(new Vector3(-20, 20, -30), camera.position);
 		move.enabled = true;
-		Play("pinch 200", "wait 0.1", "pinch 200");
+		Play("pinch 100", "pinch -100");
 		Assert.False(move.enabled);
+		Assert.Equal(20, camera.position.y, 3);
+		Play("pinch 400");
 		Assert.Equal(10, camera.position.y);
-		Play("pinch -200", "wait 0.1", "pinch -200", "wait 0.1", "pinch -200", "wait 0.1", "pinch -200");
+		Play("pinch -190", "pinch -190", "pinch -190", "pinch -190");
 		Assert.Equal(40, camera.position.y);
 		Assert.Equal("Earth Zone", MapManager.GetVisibleZoneName());
 		camera.position = new Vector3(50, 20, -10);
@@ -226,7 +228,6 @@ public class MapTests : EngineTest
 	{
 		PlayerPrefs.SetInt("HasWon", 1);
 		Start("MapScene");
-		MapManager.instance.debugKeysEnabled = true;
 		Play("wait 0.1", "key Z", "key X", "key L");
 		Assert.NotNull(GameObject.Find("Moon2/ZoneObjects"));
 		Assert.Equal(70, Camera.main.GetComponent<TouchSlide>().max.x);
@@ -242,7 +243,6 @@ public class MapTests : EngineTest
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("LevelRecords"));
 		Assert.Equal(0, PlayerPrefs.GetInt("HasWon"));
 		Assert.Same(Level("1", "1"), LevelButton.selectedLevelButton);
-		MapManager.instance.debugKeysEnabled = true;
 		Play("key W", "wait 2");
 		Assert.Equal("DialogScene", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("HasWon"));

@@ -34,23 +34,25 @@ public class PauseExitTests : EngineTest
 	}
 
 	[Fact]
-	public void EscapeAsksToExitAndExitGoesToTheMapThenTheTitleThenQuits()
+	public void EscapeAsksToExitAndExitGoesToTheMapThenTheTitle()
 	{
-		StartLevel("GameScene", "Earth1", 1);
-		Play("wait 0.5", "key Escape");
+		Start("TitleScene");
+		Play("tap GoButton", "wait 3", "tap GoButton", "wait 3", "tap SkipButton", "wait 3");
+		Assert.Equal("GameScene", Application.loadedLevelName);
+		Play("key Escape");
 		Assert.Equal(0, Time.timeScale);
 		Assert.NotNull(GameObject.Find("ExitConfirmationOverlay(Clone)"));
 		Play("tap ContinueButton");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Null(GameObject.Find("ExitConfirmationOverlay(Clone)"));
+		Play("wait 1");
+		Assert.Equal("GameScene", Application.loadedLevelName);
 
 		Play("key Escape", "key Escape", "wait 1.1");
 		Assert.Equal("MapScene", Application.loadedLevelName);
 		Assert.Equal(1, Time.timeScale);
-		Play("key Escape", "key Escape", "wait 1.1");
+		Play("key Escape", "tap ExitButton", "wait 1.1");
 		Assert.Equal("TitleScene", Application.loadedLevelName);
-		Play("key Escape");
-		Assert.True(Engine.QuitRequested);
 		Assert.False(Logged("has no receiver"));
 	}
 

@@ -191,15 +191,16 @@ public class TitleTests : EngineTest
 	}
 
 	[Fact]
-	public void BackGoesToThePreviousSceneAndQuitsFromTheTitle()
+	public void BackGoesToThePreviousSceneAndQuitsFromTheFirst()
 	{
-		Start("TitleScene");
-		Play("tap GoButton", "wait 3", "tap GoButton", "wait 3");
-		Assert.Equal("DialogScene", Application.loadedLevelName);
-		Play("key Escape", "wait 1");
-		Assert.Equal("MapScene", Application.loadedLevelName);
-		Application.LoadLevel("TitleScene");
-		Play("wait 1", "key Escape");
+		Engine.RegisterScene("Front", () => new GameObject("Back").AddComponent<BackButtonSingleton>());
+		Engine.RegisterScene("Inside", () => MainCamera());
+		Engine.LoadFirstScene("Front");
+		Application.LoadLevel("Inside");
+		Play("wait 0.1", "key Escape", "wait 1");
+		Assert.Equal("Front", Application.loadedLevelName);
+		Assert.False(Engine.QuitRequested);
+		Play("key Escape");
 		Assert.True(Engine.QuitRequested);
 	}
 }
