@@ -48,11 +48,8 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public Vector3 velocity { get; private set; }
-
 		public bool SimpleMove(Vector3 speed)
 		{
-			velocity = speed;
 			transform.position += speed * Time.deltaTime;
 			return true;
 		}

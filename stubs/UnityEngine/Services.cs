@@ -7,9 +7,9 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { Android, IPhonePlayer }
 	public enum AndroidActivityIndicatorStyle { Large }
-	public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
-	public enum TextAnchor { UpperLeft, MiddleCenter }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TransparencySortMode { Perspective, CustomAxis }
+	public enum TextAnchor { MiddleCenter }
+	public enum TouchPhase { Began, Moved, Ended }
 	public enum KeyCode { A, C, L, Q, W, X, Z, Escape, F1 }
 
 	public static class Time

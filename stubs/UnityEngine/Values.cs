@@ -116,8 +116,6 @@ namespace UnityEngine
 			return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, new Vector3(1, 0, 0)) * AngleAxis(euler.z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -300,18 +298,16 @@ namespace UnityEngine
 		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
-	/// <summary>Only what GUI.matrix takes: the translation, rotation and scale it was built from.</summary>
+	/// <summary>Only what GUI.matrix takes: the translation and scale it was built from.</summary>
 	public struct Matrix4x4
 	{
 		public Vector3 position;
-		public Quaternion rotation;
 		public Vector3 scale;
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Matrix4x4 m = new Matrix4x4();
 			m.position = pos;
-			m.rotation = q;
 			m.scale = s;
 			return m;
 		}
