@@ -9,7 +9,11 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
-		public Material() { name = "Default-Material"; colors["_Color"] = Color.white; }
+		public Material()
+		{
+			name = "Default-Material";
+			colors["_Color"] = Color.white;
+		}
 
 		public Material(Material source)
 		{
@@ -20,8 +24,18 @@ namespace UnityEngine
 		}
 
 		public Texture mainTexture { get; set; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public bool HasProperty(string propertyName) { return colors.ContainsKey(propertyName) || propertyName == "_MainTex"; }
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public bool HasProperty(string propertyName)
+		{
+			return colors.ContainsKey(propertyName) || propertyName == "_MainTex";
+		}
+
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
 
 		public Color GetColor(string propertyName)
@@ -52,7 +66,11 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (own == null) { own = new Material(shared); shared = own; }
+				if (own == null)
+				{
+					own = new Material(shared);
+					shared = own;
+				}
 				return own;
 			}
 			set { own = shared = value; }
@@ -70,7 +88,11 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
 	}
 
 	public class Font : Object { }
@@ -116,7 +138,12 @@ namespace UnityEngine
 		public float orthographicSize = 5;
 		public TransparencySortMode transparencySortMode;
 
-		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
+		public bool isOrthoGraphic
+		{
+			get { return orthographic; }
+			set { orthographic = value; }
+		}
+
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -225,18 +252,36 @@ namespace UnityEngine
 		int[] triangleArray = new int[0];
 		Vector3[] normalArray = new Vector3[0];
 		public Vector3[] vertices = new Vector3[0];
+
 		// As in Unity, these hand out and take copies: changing the array read leaves the mesh as it was.
-		public int[] triangles { get { return (int[])triangleArray.Clone(); } set { triangleArray = (int[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])normalArray.Clone(); } set { normalArray = (Vector3[])value.Clone(); } }
+		public int[] triangles
+		{
+			get { return (int[])triangleArray.Clone(); }
+			set { triangleArray = (int[])value.Clone(); }
+		}
+
+		public Vector3[] normals
+		{
+			get { return (Vector3[])normalArray.Clone(); }
+			set { normalArray = (Vector3[])value.Clone(); }
+		}
+
 		public Vector2[] uv = new Vector2[0];
 		public Vector2[] uv2 = new Vector2[0];
 		public Bounds bounds { get; private set; }
 
 		public void RecalculateBounds()
 		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
+			if (vertices.Length == 0)
+			{
+				bounds = new Bounds();
+				return;
+			}
 			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) { b.Encapsulate(new Bounds(v, Vector3.zero)); }
+			foreach (Vector3 v in vertices)
+			{
+				b.Encapsulate(new Bounds(v, Vector3.zero));
+			}
 			bounds = b;
 		}
 	}

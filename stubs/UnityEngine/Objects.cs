@@ -12,7 +12,11 @@ namespace UnityEngine
 		readonly int instanceId = ++lastInstanceId;
 		string objectName = string.Empty;
 
-		public virtual string name { get { return objectName; } set { objectName = value; } }
+		public virtual string name
+		{
+			get { return objectName; }
+			set { objectName = value; }
+		}
 
 		public int GetInstanceID() { return instanceId; }
 
@@ -26,12 +30,22 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object other) { return other is Object ? this == (Object)other : (other == null && !this); }
+
+		public override bool Equals(object other)
+		{
+			return other is Object ? this == (Object)other : (other == null && !this);
+		}
+
 		public override int GetHashCode() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Engine.Instantiate(original, position, rotation);
+		}
+
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 
@@ -79,6 +93,7 @@ namespace UnityEngine
 
 		public GameObject(string name)
 		{
+			tag = "Untagged";
 			this.name = name;
 			isPrefab = Engine.prefabDepth > 0;
 			ownTransform = new Transform();
@@ -89,7 +104,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
-		public string tag { get; set; } = "Untagged";
+		public string tag { get; set; }
 		public bool activeSelf { get { return activeFlag; } }
 
 		public bool activeInHierarchy
@@ -128,9 +143,20 @@ namespace UnityEngine
 
 		public Component AddComponent(string className) { return Engine.AddComponent(this, Engine.FindType(className)); }
 
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
+		public void SendMessage(string methodName)
+		{
+			Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			Engine.SendMessage(this, methodName, null, false, options);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Engine.SendMessage(this, methodName, value, true, options);
+		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -149,7 +175,11 @@ namespace UnityEngine
 			{
 				Transform t = go.transform;
 				int i = path.Length - 1;
-				while (i >= 0 && t != null && t.name == path[i]) { t = t.parent; i--; }
+				while (i >= 0 && t != null && t.name == path[i])
+				{
+					t = t.parent;
+					i--;
+				}
 				if (i < 0 || (i == 0 && path[0] == string.Empty && t == null)) { return go; }
 			}
 			return null;
@@ -172,8 +202,18 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
-		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+
+		public override string name
+		{
+			get { return owner.name; }
+			set { owner.name = value; }
+		}
+
+		public string tag
+		{
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
@@ -258,11 +298,29 @@ namespace UnityEngine
 		}
 
 		static float SafeDivide(float a, float b) { return b == 0 ? 0 : a / b; }
-		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(SafeDivide(a.x, b.x), SafeDivide(a.y, b.y), SafeDivide(a.z, b.z)); }
 
-		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+		static Vector3 Divide(Vector3 a, Vector3 b)
+		{
+			return new Vector3(SafeDivide(a.x, b.x), SafeDivide(a.y, b.y), SafeDivide(a.z, b.z));
+		}
+
+		public Vector3 localPosition
+		{
+			get { return localPos; }
+			set { localPos = value; }
+		}
+
+		public Vector3 localScale
+		{
+			get { return localScl; }
+			set { localScl = value; }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRot.eulerAngles; }
+			set { localRot = Quaternion.Euler(value); }
+		}
 
 		public Vector3 position
 		{
@@ -276,8 +334,16 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+		}
 
 		public Vector3 forward
 		{
@@ -286,7 +352,11 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
-		public Vector3 InverseTransformPoint(Vector3 point) { return Divide(Quaternion.Inverse(rotation) * (point - position), lossyScale); }
+
+		public Vector3 InverseTransformPoint(Vector3 point)
+		{
+			return Divide(Quaternion.Inverse(rotation) * (point - position), lossyScale);
+		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
@@ -300,7 +370,11 @@ namespace UnityEngine
 				Transform next = null;
 				foreach (Transform child in current.children)
 				{
-					if (child.name == part && !child.isDestroyed) { next = child; break; }
+					if (child.name == part && !child.isDestroyed)
+					{
+						next = child;
+						break;
+					}
 				}
 				if (next == null) { return null; }
 				current = next;

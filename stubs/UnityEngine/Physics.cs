@@ -119,14 +119,34 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
-				if (t1 > t2) { float swap = t1; t1 = t2; t2 = swap; }
-				if (t1 > near) { near = t1; axis = i; }
+				if (t1 > t2)
+				{
+					float swap = t1;
+					t1 = t2;
+					t2 = swap;
+				}
+				if (t1 > near)
+				{
+					near = t1;
+					axis = i;
+				}
 				far = Math.Min(far, t2);
 			}
 			if (near > far || far < 0) { return false; }
 			float distance = Math.Max(near, 0);
 			Vector3 normal = Vector3.zero;
-			if (axis == 0) { normal.x = -Math.Sign(d[0]); } else if (axis == 1) { normal.y = -Math.Sign(d[1]); } else { normal.z = -Math.Sign(d[2]); }
+			if (axis == 0)
+			{
+				normal.x = -Math.Sign(d[0]);
+			}
+			else if (axis == 1)
+			{
+				normal.y = -Math.Sign(d[1]);
+			}
+			else
+			{
+				normal.z = -Math.Sign(d[2]);
+			}
 			hit.distance = distance;
 			hit.point = ray.GetPoint(distance);
 			hit.normal = normal;
@@ -183,8 +203,14 @@ namespace UnityEngine
 					if ((ra == null && rb == null) || ra == rb || !Overlap(a.bounds, b.bounds)) { continue; }
 					if (!a.isTrigger && !b.isTrigger)
 					{
-						if (ra != null && !ra.isKinematic && (rb == null || rb.isKinematic)) { PushOut(ra, a, b); }
-						else if (rb != null && !rb.isKinematic && (ra == null || ra.isKinematic)) { PushOut(rb, b, a); }
+						if (ra != null && !ra.isKinematic && (rb == null || rb.isKinematic))
+						{
+							PushOut(ra, a, b);
+						}
+						else if (rb != null && !rb.isKinematic && (ra == null || ra.isKinematic))
+						{
+							PushOut(rb, b, a);
+						}
 					}
 					now.Add(Key(a, b));
 					pairs.Add(new KeyValuePair<Collider, Collider>(a, b));
@@ -203,7 +229,10 @@ namespace UnityEngine
 				}
 			}
 			touching = now;
-			foreach (ParticleSystem system in UnityEngine.Object.FindObjectsOfType<ParticleSystem>()) { system.Step(dt); }
+			foreach (ParticleSystem system in UnityEngine.Object.FindObjectsOfType<ParticleSystem>())
+			{
+				system.Step(dt);
+			}
 		}
 
 		static long Key(Collider a, Collider b)
@@ -239,7 +268,18 @@ namespace UnityEngine
 			}
 			Vector3 direction = Vector3.zero;
 			float sign = best < 3 ? 1 : -1;
-			if (best % 3 == 0) { direction.x = sign; } else if (best % 3 == 1) { direction.y = sign; } else { direction.z = sign; }
+			if (best % 3 == 0)
+			{
+				direction.x = sign;
+			}
+			else if (best % 3 == 1)
+			{
+				direction.y = sign;
+			}
+			else
+			{
+				direction.z = sign;
+			}
 			body.transform.position += direction * push[best];
 			float into = Vector3.Dot(body.velocity, direction);
 			if (into < 0)
@@ -280,7 +320,10 @@ namespace UnityEngine
 			get
 			{
 				int size = 0;
-				foreach (List<CollisionEvent> list in events.Values) { size = Math.Max(size, list.Count); }
+				foreach (List<CollisionEvent> list in events.Values)
+				{
+					size = Math.Max(size, list.Count);
+				}
 				return size;
 			}
 		}
@@ -307,7 +350,10 @@ namespace UnityEngine
 				RaycastHit hit;
 				if (!Physics.Raycast(new Ray(transform.position, transform.forward), out hit)) { continue; }
 				List<CollisionEvent> list;
-				if (!events.TryGetValue(hit.collider.gameObject, out list)) { events[hit.collider.gameObject] = list = new List<CollisionEvent>(); }
+				if (!events.TryGetValue(hit.collider.gameObject, out list))
+				{
+					events[hit.collider.gameObject] = list = new List<CollisionEvent>();
+				}
 				list.Add(new CollisionEvent { intersection = hit.point, normal = hit.normal, velocity = transform.forward * startSpeed, collider = hit.collider });
 			}
 			foreach (GameObject target in new List<GameObject>(events.Keys))

@@ -21,7 +21,11 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return FrameSeconds; } }
 		public static float timeScale = 1;
 
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; }
+		internal static void Reset()
+		{
+			time = deltaTime = realtimeSinceStartup = 0;
+			timeScale = 1;
+		}
 
 		internal static void Advance()
 		{
@@ -194,7 +198,10 @@ namespace UnityEngine
 		{
 			foreach (Touch touch in Engine.Touches)
 			{
-				if (touch.phase == TouchPhase.Began && screenRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) { return true; }
+				if (touch.phase == TouchPhase.Began && screenRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
+				{
+					return true;
+				}
 			}
 			Vector3 mouse = Engine.MousePosition;
 			return Engine.MouseDown[0] && screenRect.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
