@@ -7,9 +7,9 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { Android, IPhonePlayer }
 	public enum AndroidActivityIndicatorStyle { Large }
-	public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
-	public enum TextAnchor { UpperLeft, MiddleCenter }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TransparencySortMode { Perspective, CustomAxis }
+	public enum TextAnchor { MiddleCenter }
+	public enum TouchPhase { Began, Moved, Ended }
 	public enum KeyCode { A, C, L, Q, W, X, Z, Escape, F1 }
 
 	public static class Time
@@ -21,7 +21,11 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return FrameSeconds; } }
 		public static float timeScale = 1;
 
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; }
+		internal static void Reset()
+		{
+			time = deltaTime = realtimeSinceStartup = 0;
+			timeScale = 1;
+		}
 
 		internal static void Advance()
 		{
@@ -194,7 +198,10 @@ namespace UnityEngine
 		{
 			foreach (Touch touch in Engine.Touches)
 			{
-				if (touch.phase == TouchPhase.Began && screenRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) { return true; }
+				if (touch.phase == TouchPhase.Began && screenRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
+				{
+					return true;
+				}
 			}
 			Vector3 mouse = Engine.MousePosition;
 			return Engine.MouseDown[0] && screenRect.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
