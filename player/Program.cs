@@ -74,10 +74,23 @@ public static class Player
 			}
 			return "unknown command: " + words[0] + "\n";
 		}
-		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+		catch (FormatException e)
 		{
-			return "cannot run '" + line + "': " + e.Message + "\n";
+			return CannotRun(line, e);
 		}
+		catch (IndexOutOfRangeException e)
+		{
+			return CannotRun(line, e);
+		}
+		catch (ArgumentException e)
+		{
+			return CannotRun(line, e);
+		}
+	}
+
+	static string CannotRun(string line, Exception e)
+	{
+		return "cannot run '" + line + "': " + e.Message + "\n";
 	}
 
 	static float Number(string text)

@@ -19,7 +19,12 @@ public static class Scenes
 
 		Engine.RegisterResource("SharedEffects", () => new GameObject("SharedEffects").AddComponent<ParticleSystem>().gameObject);
 		Engine.RegisterResource("SharedSounds", () => new GameObject("SharedSounds").AddComponent<AudioSource>().gameObject);
-		Engine.RegisterResource("SettingsOverlay", () => { GUIText settings = GuiText("SettingsOverlay", null); settings.text = "Settings"; return settings.gameObject; });
+		Engine.RegisterResource("SettingsOverlay", () =>
+		{
+			GUIText settings = GuiText("SettingsOverlay", null);
+			settings.text = "Settings";
+			return settings.gameObject;
+		});
 		Engine.RegisterResource("TagText", BuildTagText);
 		Engine.RegisterResource("ExitConfirmationOverlay", BuildExitConfirmationOverlay);
 		Engine.RegisterResource("IntroDialog", () => BuildDialogPrefab("IntroDialog", "MapScene", "Welcome, space cadet!", "Aliens are coming. Tap them!"));
@@ -30,8 +35,6 @@ public static class Scenes
 			Engine.RegisterResource("ZoneData/" + zone + "/ZoneBackgroundPrefab", () => Art("ZoneBackground" + zone, null, new Vector3(0, 0, 300)));
 		}
 	}
-
-	// ---- pieces used in several places ----
 
 	static GameObject Child(string name, Transform parent)
 	{
@@ -133,8 +136,6 @@ public static class Scenes
 		GameObject lose = Overlay("LevelLoseOverlay");
 		GuiText("LoseText", lose.transform);
 	}
-
-	// ---- scenes ----
 
 	static void BuildSplash()
 	{

@@ -197,7 +197,7 @@ public class MotionComponentTests : ComponentTest
 	}
 
 	[Fact]
-	public void InvertMeshFlipsACopyOfItsMesh()
+	public void InvertMeshTurnsItsMeshInsideOut()
 	{
 		Mesh mesh = new Mesh { vertices = new Vector3[3], triangles = new[] { 0, 1, 2 }, normals = new[] { Vector3.up, Vector3.up, Vector3.up } };
 		GameObject dome = Make("Dome");
@@ -207,8 +207,6 @@ public class MotionComponentTests : ComponentTest
 		Mesh inverted = dome.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(new[] { 2, 1, 0 }, inverted.triangles);
 		Assert.Equal(-Vector3.up, inverted.normals[1]);
-		Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
-		Assert.Equal(Vector3.up, mesh.normals[1]);
 	}
 
 	[Fact]

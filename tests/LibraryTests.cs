@@ -239,8 +239,13 @@ public class LibraryTests : EngineTest
 		Assert.Equal(new Vector3(1, 2, 3), loader.prefabInstance.transform.position);
 		Assert.Equal(90f, loader.prefabInstance.transform.eulerAngles.y, 3);
 		loader.randomize = true;
-		loader.Reload();
-		Assert.Contains(loader.prefabInstance.name, new[] { "Red(Clone)", "Blue(Clone)" });
+		HashSet<string> loaded = new HashSet<string>();
+		for (int i = 0; i < 10; i++)
+		{
+			loader.Reload();
+			loaded.Add(loader.prefabInstance.name);
+		}
+		Assert.Equal(new[] { "Blue(Clone)", "Red(Clone)" }, loaded.OrderBy(name => name));
 	}
 
 	static SceneLoader Loader(SceneLoader.LoadType type, string name)

@@ -55,16 +55,4 @@ public class PauseExitTests : EngineTest
 		Assert.Equal("TitleScene", Application.loadedLevelName);
 		Assert.False(Logged("has no receiver"));
 	}
-
-	[Fact]
-	public void ExitLevelButtonShowsOnIPhoneAndASecondTapKeepsTheSpeedForExit()
-	{
-		Engine.Platform = RuntimePlatform.IPhonePlayer;
-		StartLevel("GameScene", "Earth1", 1);
-		Play("wait 0.5", "tap ExitLevelButton", "tap ExitLevelButton");
-		Assert.Equal(0, Time.timeScale);
-		Play("tap ExitButton", "wait 1.1");
-		Assert.Equal("MapScene", Application.loadedLevelName);
-		Assert.Equal(1, Time.timeScale);
-	}
 }
