@@ -32,9 +32,11 @@ public class Activate : MonoBehaviour
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			TextMesh textMesh = transform.GetChild(i).gameObject.GetComponent<TextMesh>();
-			textMesh.text = "DESTROYED!";
+			if (textMesh)
+				textMesh.text = "DESTROYED!";
 			transform.GetChild(i).gameObject.SetActive(false);
-			transform.GetChild(i).gameObject.renderer.enabled = false;
+			if (transform.GetChild(i).gameObject.renderer)
+				transform.GetChild(i).gameObject.renderer.enabled = false;
 			Destroy(transform.GetChild(i).gameObject as Object);
 			Destroy(transform.GetChild(i));
 			Destroy(transform.GetChild(i).renderer);
@@ -64,7 +66,7 @@ public class Activate : MonoBehaviour
 				}
 			}
 		}
-		else if (proximity > 0 && Mathf.Abs(Vector3.Distance(transform.position, gameObject.transform.position)) > proximity)
+		else if (proximity > 0 && proximityTrigger && Mathf.Abs(Vector3.Distance(transform.position, proximityTrigger.transform.position)) > proximity)
 		{
 			Color color = targetObject.renderer.material.color;
 			color.a = 0;

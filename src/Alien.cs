@@ -81,6 +81,7 @@ public class Alien : MonoBehaviour {
 		transform.eulerAngles = startEulers;
 		alienBody.renderer.enabled = true;
 		isHit = false;
+		notVisibleTime = 0f;
 		collider.enabled = true;
 		gameObject.SetActive(false);
 		wobbleAngle = Random.Range(0f, 360f);

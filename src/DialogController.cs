@@ -108,7 +108,8 @@ public class DialogController : MonoBehaviour {
 
 		//Update the dialog depending on the elapsed length of time we have been displaying the message
 		if (Time.time - startDelay > textDisplayStartTime + textDisplayDuration) {
-			textDisplayStartTime = Time.time;
+			// Taking startDelay off keeps the next line from waiting it again.
+			textDisplayStartTime = Time.time - startDelay;
 			currentDialog++;
 		}
 	}

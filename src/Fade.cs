@@ -25,7 +25,7 @@ public class Fade : MonoBehaviour {
 
     /// <summary>
     /// Per object, only the first match is set, in this order: guiTexture, guiText material,
-    /// TextMesh, then renderer _TintColor or _Color. Children are always visited.
+    /// TextMesh, then renderer _TintColor or _Color. Children are visited when fadeChildren is set.
     /// </summary>
     void SetColorRecursive(Transform target, Color targetColor) {
         TextMesh textMesh = target.GetComponent<TextMesh>();
@@ -47,7 +47,7 @@ public class Fade : MonoBehaviour {
             }
         }
 
-        for (int i = 0; i < target.childCount; i++) {
+        for (int i = 0; fadeChildren && i < target.childCount; i++) {
             SetColorRecursive(target.GetChild(i), targetColor);
         }
     }

@@ -345,9 +345,9 @@ public class GameManager : MonoBehaviour
 				StartCoroutine(ActivateNextAlien());
 				if (releasedAlienCount < aliensToReleaseThisLevel)
 				{
-					// Scaling by timeScale keeps the wait tied to the current game speed; at zero
+					// WaitForSeconds counts scaled time, so the wait follows the game speed; at zero
 					// the loop above waits on fixed updates instead.
-					yield return new WaitForSeconds(alienReleaseRate * Time.timeScale);
+					yield return new WaitForSeconds(alienReleaseRate);
 				}
 			}
 

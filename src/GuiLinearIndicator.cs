@@ -49,7 +49,7 @@ public class GuiLinearIndicator : MonoBehaviour {
         else if (direction == IndicatorDirection.BottomToTop)
             GUI.BeginGroup(new Rect(posX, posY + ((1.0f - percentageToDraw) * texHeight), texWidth, texHeight));
 
-        GUI.contentColor = new Color(1.0f, 0.0f, 0.0f, 1.0f);
+        GUI.color = color;
 
         if (direction == IndicatorDirection.LeftToRight)
             GUI.DrawTexture(new Rect(0, 0, texWidth, texHeight), indicatorTexture);

@@ -47,7 +47,7 @@ public class MusicManager : MonoBehaviour
 			}else{
 				// A later copy carrying a different clip switches the music to that clip before
 				// being destroyed.
-				if(this.audio && instance.audio != this.audio){
+				if(this.audio && this.audio.clip && this.audio.clip != currentClip){
 					currentClip = this.audio.clip;
 					PlayMusic();
 				}

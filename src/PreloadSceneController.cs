@@ -27,7 +27,7 @@ public class PreloadSceneController : MonoBehaviour
 		}
 		
 		// Shows progress as one-based, e.g. "[3/10] name" while entry index 2 is loading.
-		if(loadingItemText && sceneLoader.loadIndex < sceneLoader.prefabList.Length){
+		if(loadingItemText && sceneLoader && sceneLoader.loadIndex < sceneLoader.prefabList.Length){
 			loadingItemText.text = "[" + (sceneLoader.loadIndex + 1) + "/" + sceneLoader.prefabList.Length + "] " + sceneLoader.nextLoadObjectName;
 		}
 		

@@ -21,14 +21,16 @@ public class SampleGameManager : MonoBehaviour
 		{
 			winButton = button.GetComponent<ButtonIn3D>();
 		}
-		winButton.gameObject.SetActive(false);
+		if (winButton)
+			winButton.gameObject.SetActive(false);
 
 		button = GameObject.Find("LoseButton");
 		if (button)
 		{
 			loseButton = button.GetComponent<ButtonIn3D>();
 		}
-		loseButton.gameObject.SetActive(false);
+		if (loseButton)
+			loseButton.gameObject.SetActive(false);
 	}
 	
 	// Update is called once per frame
@@ -40,8 +42,10 @@ public class SampleGameManager : MonoBehaviour
 			return;
 		}
 
-		winButton.gameObject.SetActive(true);
-		loseButton.gameObject.SetActive(true);
+		if (winButton)
+			winButton.gameObject.SetActive(true);
+		if (loseButton)
+			loseButton.gameObject.SetActive(true);
 
 		if (winButton && winButton.IsHeld()) 
 		{

@@ -26,7 +26,7 @@ public class TouchSlide : MonoBehaviour
 	Vector3 lastMousePosition = new Vector3(-1, -1, -1);
 	bool hasStarted = false;
 
-	void FixedUpdate ()
+	void Update ()
 	{
 		// A second finger stops the drag, and it only restarts after the touch count drops to one
 		// again.

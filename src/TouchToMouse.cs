@@ -5,10 +5,9 @@ public class TouchToMouse : MonoBehaviour
     void Update()
     {
         {
-            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-
             foreach (Touch touch in Input.touches)
             {
+                Ray ray = Camera.main.ScreenPointToRay(touch.position);
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit))
                 {

@@ -28,7 +28,7 @@ public class LookComponentTests : ComponentTest
 	[Fact]
 	public void ActivateHidesAnObjectOutsideItsProximityTrigger()
 	{
-		GameObject alien = null, zone = null;
+		GameObject alien = null, zone = null, beacon = null;
 		Scene(() =>
 		{
 			zone = Make("Zone");
@@ -40,12 +40,19 @@ public class LookComponentTests : ComponentTest
 			Activate activate = alien.AddComponent<Activate>();
 			activate.objectContainingCollider = alien;
 			activate.proximityTrigger = zone;
+			beacon = Make("Beacon");
+			beacon.AddComponent<Renderer>();
+			Activate near = beacon.AddComponent<Activate>();
+			near.proximity = 5;
+			near.proximityTrigger = zone;
 		});
 		Engine.Run(0.5f);
 		Assert.Equal(0f, Alpha(alien));
+		Assert.Equal(0f, Alpha(beacon));
 		zone.transform.position = Vector3.zero;
 		Engine.Frame();
 		Assert.Equal(0.54f, Alpha(alien), 2);
+		Assert.Equal(0.54f, Alpha(beacon), 2);
 	}
 
 	[Fact]

@@ -25,7 +25,7 @@ public class DialogTests : EngineTest
 		Assert.False(Bubble("Robot").activeSelf);
 		Assert.Equal(1, Bubble("Captain").transform.position.y, 3);
 
-		string shown = Play("wait 3", "show");
+		string shown = Play("wait 2", "show");
 		Assert.Contains("BubbleText: Aliens are coming. Tap \\nthem! \\n", shown);
 		Assert.Contains("Pointer: ^", shown);
 		Assert.False(Bubble("Captain").activeSelf);
