@@ -493,7 +493,8 @@ public class GameManager : MonoBehaviour
 	public void ExitConfirmationShow()
 	{
 		// Saves the speed so either exit choice can restore it; a second show keeps the saved one.
-		if (Time.timeScale != 0) timeScale = Time.timeScale;
+		if (Time.timeScale != 0)
+			timeScale = Time.timeScale;
 		Time.timeScale = 0;
 	}
 }
