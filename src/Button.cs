@@ -19,12 +19,12 @@ public class Button : MonoBehaviour
 		{
 			// The layout is designed for a 600-pixel-high screen; at 1200 pixels every inset value
 			// is doubled.
-			float widthScaleFactor = (1f * Screen.height) / 600;
+			float screenScaleFactor = (1f * Screen.height) / 600;
 			Rect pixelRect = guiTexture.pixelInset;
-			pixelRect.width *= widthScaleFactor;
-			pixelRect.height *= widthScaleFactor;
-			pixelRect.x *= widthScaleFactor;
-			pixelRect.y *= widthScaleFactor;
+			pixelRect.width *= screenScaleFactor;
+			pixelRect.height *= screenScaleFactor;
+			pixelRect.x *= screenScaleFactor;
+			pixelRect.y *= screenScaleFactor;
 			guiTexture.pixelInset = pixelRect;
 		}
 	}
@@ -34,18 +34,18 @@ public class Button : MonoBehaviour
 		// The external hold is released only once no touch and no left mouse press remain.
 		if (externalTapHeld)
 		{
-			bool touchAhMahGahd = false;
+			bool isInputHeld = false;
 			for (int i = 0; i < Input.touchCount; i++)
 			{
-				touchAhMahGahd = true;
+				isInputHeld = true;
 			}
 
 			if (Input.GetMouseButton(0))
 			{
-				touchAhMahGahd = true;
+				isInputHeld = true;
 			}
 
-			if (!touchAhMahGahd)
+			if (!isInputHeld)
 			{
 				externalTapHeld = false;
 			}

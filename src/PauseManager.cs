@@ -22,11 +22,10 @@ public class PauseManager : MonoBehaviour
 		pauseButton.gameObject.SetActive(false);
 	}
 	
-	void OnApplicationFocus(bool isLostFocus)
+	void OnApplicationFocus(bool hasFocus)
 	{
-		// The parameter is true when focus is gained, despite its name; the Time.time check skips
-		// the call made at startup.
-		if(isLostFocus){	
+		// Pauses when focus comes back; the Time.time check skips the call made at startup.
+		if(hasFocus){	
 			if(Time.time > 0.0f){
 				
 				DoPause();

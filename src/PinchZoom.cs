@@ -97,8 +97,8 @@ public class PinchZoom : MonoBehaviour
 			// In this mode min and max limit height (y), not distance travelled along forward.
 			if (newVector.y < min || newVector.y > max)
 			{
-				float fres = Mathf.Clamp(newVector.y, min, max);
-				float diff = fres - transform.position.y;
+				float clampedY = Mathf.Clamp(newVector.y, min, max);
+				float diff = clampedY - transform.position.y;
 				newVector = transform.position - diff * transform.forward;
 			}
 			transform.position = newVector;

@@ -72,15 +72,15 @@ public class ScrollingText : MonoBehaviour
 			}
 			
 			float tempGreen = 1.0f;
-			float tempRed = 1.0f;
+			float tempBlue = 1.0f;
 			
 			if(cycleColor) {
 				// The green channel repeats every fifth of the virtual width, which is 256 units.
 				tempGreen = Mathf.Sin(10*(xPos/virtualWidth)*180*Mathf.Deg2Rad);
-				tempRed = 0.0f;
+				tempBlue = 0.0f;
 			}
 		
-		    GUI.color = new Color(1.0f, tempGreen, tempRed, opacity);
+		    GUI.color = new Color(1.0f, tempGreen, tempBlue, opacity);
 			
 			if(scrollMode == ScrollMode.Horizontal)
 			{				

@@ -222,10 +222,10 @@ public static class Sticker
 				
 				// Each sticker comes from a scene object named stickerName + "Pool". Stickers
 				// without a pool are skipped.
-				GameObject goPoolGo = GameObject.Find(stickerName+"Pool");
+				GameObject poolObject = GameObject.Find(stickerName+"Pool");
 				GameObjectPool goPool = null;
-				if(goPoolGo)
-					goPool = goPoolGo.GetComponent<GameObjectPool>();
+				if(poolObject)
+					goPool = poolObject.GetComponent<GameObjectPool>();
 
 				if(goPool == null)
 				{

@@ -30,8 +30,8 @@ public class XmlFileManager : MonoBehaviour
 	
 	public static int GetNodeCount(XDocument xmldoc, string prefix, string nodeName)
 	{
-		IEnumerable<XElement> decendants = xmldoc.Descendants(prefix + nodeName);
-		return decendants.Count();
+		IEnumerable<XElement> descendants = xmldoc.Descendants(prefix + nodeName);
+		return descendants.Count();
 	}
 	
 	/// <summary>
@@ -40,8 +40,8 @@ public class XmlFileManager : MonoBehaviour
 	/// </summary>
 	public static string GetNodeAsString( XDocument xmldoc, string prefix, string nodeName, int nodeIndex = 0)
 	{
-		IEnumerable<XElement> decendants = xmldoc.Descendants(prefix + nodeName);
-		string wrappedElement = WrapText(decendants.ElementAt(nodeIndex).Value, WrapTextLength);
+		IEnumerable<XElement> descendants = xmldoc.Descendants(prefix + nodeName);
+		string wrappedElement = WrapText(descendants.ElementAt(nodeIndex).Value, WrapTextLength);
 		
 		return wrappedElement;
 	}
