@@ -37,7 +37,7 @@ public class Activate : MonoBehaviour
 			transform.GetChild(i).gameObject.SetActive(false);
 			if (transform.GetChild(i).gameObject.renderer)
 				transform.GetChild(i).gameObject.renderer.enabled = false;
-			Destroy(transform.GetChild(i).gameObject as Object);
+			Destroy(transform.GetChild(i).gameObject);
 			Destroy(transform.GetChild(i));
 			Destroy(transform.GetChild(i).renderer);
 		}

@@ -289,7 +289,7 @@ public class Alien : MonoBehaviour {
 	/// </summary>
 	public void OnCollisionEnter(Collision collision) {
 		if (isFriendly) {
-			Alien possibleAlien = collision.collider.gameObject.GetComponent<Alien>() as Alien; 
+			Alien possibleAlien = collision.collider.gameObject.GetComponent<Alien>();
 			if (possibleAlien) {
 				possibleAlien.DoExplode();
 			}

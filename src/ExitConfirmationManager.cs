@@ -11,7 +11,7 @@ public class ExitConfirmationManager : MonoBehaviour {
     void Start() {
         GameObject overlayPrefab = Resources.Load("ExitConfirmationOverlay") as GameObject;
         if (overlayPrefab) {
-            GameObject overlay = Instantiate(overlayPrefab) as GameObject;
+            Instantiate(overlayPrefab);
         }
         else {
             Debug.LogError("ExitConfirmationOVerlay - NOT FOUND IN RESOURCES!");

@@ -9,13 +9,10 @@ public class FallingGuiTexture : MonoBehaviour {
     public float velocity;
 
     public static bool Intersect(Rect a, Rect b) {
-        bool fIntersection =
-           a.x < b.xMax &&
+        return a.x < b.xMax &&
            a.xMax > b.x &&
            a.y < b.yMax &&
            a.yMax > b.y;
-
-        return fIntersection;
     }
 
     private bool IntersectsAttachArea() {
@@ -41,9 +38,8 @@ public class FallingGuiTexture : MonoBehaviour {
             // Attach state
             gameObject.tag = "Attach";
 
-            FallingGuiTexture falling = gameObject.GetComponent<FallingGuiTexture>();
             // Disabling stops Update, so the landed texture stays where it is.
-            falling.enabled = false;
+            enabled = false;
             velocity = 0;
             return;
         }

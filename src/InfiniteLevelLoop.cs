@@ -55,7 +55,7 @@ public class InfiniteLevelLoop : MonoBehaviour {
             }
 
 
-            GameObject newBG = GameObject.Instantiate(backgroundObject, addPosition,backgroundObject.transform.rotation) as GameObject;
+            GameObject.Instantiate(backgroundObject, addPosition,backgroundObject.transform.rotation);
         }
 	}
 	

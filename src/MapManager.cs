@@ -56,7 +56,7 @@ public class MapManager : MonoBehaviour
 			string completedLevel;
 			int completedScore;
 			int completedAward;
-			completedZone = PlayerPrefs.GetString("Zone").ToString();
+			completedZone = PlayerPrefs.GetString("Zone");
 			// Level is saved as an int but matched as text against level button names.
 			completedLevel = PlayerPrefs.GetInt("Level").ToString();
 			completedScore = PlayerPrefs.GetInt("LevelScore");
@@ -332,9 +332,7 @@ public class MapManager : MonoBehaviour
 	private static float GetCameraOffsetAtHeight(float height)
 	{
 		float angle = 90f - Camera.main.transform.eulerAngles.x;
-		float x = height;
-		float zOffset = -(Mathf.Tan(angle * Mathf.Deg2Rad) * x);
-		return zOffset;
+		return -(Mathf.Tan(angle * Mathf.Deg2Rad) * height);
 	}
 
 

@@ -82,7 +82,7 @@ public class MusicManager : MonoBehaviour
 	
 		if (Application.loadedLevelName == "TitleScene" && GetComponent<Button>().IsTapped ()) {
 			// Inverted storage: 0 means on, so saving the negated new state keeps that convention.
-			bool isMusicEnabled = PlayerPrefs.GetInt("IsMusicOn") == 0 ? true : false;
+			bool isMusicEnabled = PlayerPrefs.GetInt("IsMusicOn") == 0;
 			
 			isMusicEnabled = !isMusicEnabled;
 			
@@ -116,7 +116,7 @@ public class MusicManager : MonoBehaviour
 	/// </summary>
 	public static void PlayMusic (AudioClip targetClip)
 	{
-		bool isMusicEnabled = PlayerPrefs.GetInt("IsMusicOn") == 0 ? true : false;
+		bool isMusicEnabled = PlayerPrefs.GetInt("IsMusicOn") == 0;
 		
 		if (isMusicEnabled && instance != null) {
 			instance.PlayMusicPrivate (targetClip);

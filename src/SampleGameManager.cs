@@ -60,7 +60,7 @@ public class SampleGameManager : MonoBehaviour
 	IEnumerator DoGameWin()
 	{
 		int score = (int)Random.Range(0.0f, testScoreMax);
-		float awardPercentage = (float)score/(float)testScoreMax;
+		float awardPercentage = (float)score/testScoreMax;
 		int award = 0;
 		// Score 200 gives 0.8, gold; 162 gives 0.648, bronze; below 0.5 the award stays 0.
 		if (awardPercentage >= goldPercentage) 

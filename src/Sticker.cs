@@ -14,10 +14,10 @@ public static class Sticker
 		// hierarchy while it is being walked. The root counts too if it has a PooledGameObject.
 		List<PooledGameObject> removeList = new List<PooledGameObject>();
 		RemoveStickersRecursive(gameObject, removeList);
-		foreach(PooledGameObject go in removeList)
+		foreach(PooledGameObject sticker in removeList)
 		{			
 			// Returns a sticker to its pool rather than destroying it.
-			go.gameObject.GetComponent<PooledGameObject>().ReturnToPool();
+			sticker.ReturnToPool();
 		}
 	}
 	
