@@ -50,7 +50,7 @@ public class GameOverlayManager : MonoBehaviour {
 			{
 				character.transform.parent = introOverlay.transform;
 				character.transform.localPosition = Vector3.zero;
-				character.name = "DialogCharacter";
+				character.name = DialogCharacterName;
 				
 				Transform dialogCharacterMarker = introOverlay.transform.Find(DialogCharacterName);
 				// The first call replaces the placeholder. Later calls find the character renamed
